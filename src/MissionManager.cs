@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.SocialPlatforms;
 
 /// <summary>
 /// Drives three independent mission slots. Each slot holds either an active Mission or null plus a
@@ -131,17 +130,17 @@ public class MissionManager : MonoBehaviour
         {
             // Example: a timestamp of 1000 with a MissionCooldown of 3600 gives a next mission at
             // 4600, in the same units getTimeStamp returns.
-            NextMission1At = ValuesManager.Instance.getTimeStamp() + ValuesManager.Instance.MissionCooldown;
+            NextMission1At = (float)(ValuesManager.Instance.getTimeStamp() + ValuesManager.Instance.MissionCooldown);
             mission1 = null;
         }
         if (mission2 != null && mission2.completed)
         {
-            NextMission2At = ValuesManager.Instance.getTimeStamp() + ValuesManager.Instance.MissionCooldown;
+            NextMission2At = (float)(ValuesManager.Instance.getTimeStamp() + ValuesManager.Instance.MissionCooldown);
             mission2 = null;
         }
         if (mission3 != null && mission3.completed)
         {
-            NextMission3At = ValuesManager.Instance.getTimeStamp() + ValuesManager.Instance.MissionCooldown;
+            NextMission3At = (float)(ValuesManager.Instance.getTimeStamp() + ValuesManager.Instance.MissionCooldown);
             mission3 = null;
         }
         SavePlayerPref1();

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using AndroidPlugin.GameServices.Achievements;
+using static AndroidPlugin.GameServices.Achievements;
 
 /// <summary>
 /// Handler for the Android plugin callbacks; every override is empty, so these events are received

@@ -370,7 +370,7 @@ public class Player : MonoBehaviour
             GameProHud.Instance.comboLabel.gameObject.SetActive(true);
             isInCombo = true;
         }
-        if (type == TargetType.ShootTarget)
+        if (type == TargetType.normal)
         {
             targetShot++;
         }

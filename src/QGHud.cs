@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DarkTonic.MasterAudio;
 using UnityEngine.UI;
 
 public class QGHud : Hud

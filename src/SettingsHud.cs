@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using DarkTonic.MasterAudio;
 using UnityEngine.UI;
 
 public class SettingsHud : Hud

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using UnityEngine.SceneManagement;
 
 [System.Serializable]
 public abstract class Tween:MonoBehaviour{

@@ -42,7 +42,7 @@ namespace UnityEngine
             set { startOffset = value; startedAt = Time.time; }
         }
 
-        public void Play() { playing = true; startedAt = Time.time; }
+        public void Play() { playing = clip != null; startedAt = Time.time; }
         public void Stop() { playing = false; startOffset = 0; }
         public void Pause() { startOffset = time; playing = false; }
         public void PlayOneShot(AudioClip c) { }
