@@ -26,15 +26,15 @@ namespace UnityEngine
             Time.time += FrameTime;
             Time.frameCount++;
             foreach (MonoBehaviour b in Running()) if (!b.started && Runs(b)) { b.started = true; Call(b, "Start"); }
-            foreach (MonoBehaviour b in Running()) if (Runs(b)) Call(b, "FixedUpdate");
+            foreach (MonoBehaviour b in Running()) if (Started(b)) Call(b, "FixedUpdate");
             if (tapped != null && tapped.activeInHierarchy)
                 foreach (MonoBehaviour b in tapped.components.OfType<MonoBehaviour>().ToList()) if (Runs(b)) Call(b, "OnMouseDown");
-            foreach (MonoBehaviour b in Running()) if (Runs(b)) Call(b, "Update");
+            foreach (MonoBehaviour b in Running()) if (Started(b)) Call(b, "Update");
             RunInvokes();
             RunCoroutines();
-            foreach (MonoBehaviour b in Running()) if (Runs(b)) Call(b, "LateUpdate");
+            foreach (MonoBehaviour b in Running()) if (Started(b)) Call(b, "LateUpdate");
             GUI.labels.Clear();
-            foreach (MonoBehaviour b in Running()) if (Runs(b)) Call(b, "OnGUI");
+            foreach (MonoBehaviour b in Running()) if (Started(b)) Call(b, "OnGUI");
             foreach (KeyValuePair<Object, float> d in pendingDestroys.Where(d => d.Value <= Time.time + 1e-4f).ToList())
             {
                 pendingDestroys.Remove(d);
@@ -83,6 +83,8 @@ namespace UnityEngine
         }
 
         static bool Runs(MonoBehaviour b) { return !b.destroyed && b.enabled && b.gameObject.activeInHierarchy; }
+
+        static bool Started(MonoBehaviour b) { return b.started && Runs(b); }
 
         internal static MethodInfo Find(Type t, string name)
         {
