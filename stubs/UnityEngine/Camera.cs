@@ -23,7 +23,15 @@ namespace UnityEngine
         public float nearClipPlane = 0.3f;
         public float farClipPlane = 1000f;
 
-        public static Camera main { get { return FindObjectOfType<Camera>(); } }
+        static Camera cached;
+        public static Camera main
+        {
+            get
+            {
+                if (cached == null || !cached.gameObject.activeInHierarchy) cached = FindObjectOfType<Camera>();
+                return cached;
+            }
+        }
 
         float aspect { get { return (float)Screen.width / Screen.height; } }
         float tanHalf { get { return (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2); } }

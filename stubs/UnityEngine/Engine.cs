@@ -18,23 +18,24 @@ namespace UnityEngine
         internal static List<Routine> coroutines = new List<Routine>();
         static List<KeyValuePair<Object, float>> pendingDestroys = new List<KeyValuePair<Object, float>>();
         static GameObject tapped;
-        static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
         /// <summary>Runs one frame of 0.02 s.</summary>
         public static void Frame()
         {
             Time.time += FrameTime;
             Time.frameCount++;
-            foreach (MonoBehaviour b in Running()) if (!b.started && Runs(b)) { b.started = true; Call(b, "Start"); }
-            foreach (MonoBehaviour b in Running()) if (Started(b)) Call(b, "FixedUpdate");
+            List<MonoBehaviour> live = Running();
+            foreach (MonoBehaviour b in live) if (!b.started && Runs(b)) { b.started = true; Call(b, "Start"); }
+            foreach (MonoBehaviour b in live) if (Started(b)) Call(b, "FixedUpdate");
             if (tapped != null && tapped.activeInHierarchy)
                 foreach (MonoBehaviour b in tapped.components.OfType<MonoBehaviour>().ToList()) if (Runs(b)) Call(b, "OnMouseDown");
-            foreach (MonoBehaviour b in Running()) if (Started(b)) Call(b, "Update");
+            foreach (MonoBehaviour b in live) if (Started(b)) Call(b, "Update");
             RunInvokes();
             RunCoroutines();
-            foreach (MonoBehaviour b in Running()) if (Started(b)) Call(b, "LateUpdate");
+            foreach (MonoBehaviour b in live) if (Started(b)) Call(b, "LateUpdate");
             GUI.labels.Clear();
-            foreach (MonoBehaviour b in Running()) if (Started(b)) Call(b, "OnGUI");
+            foreach (MonoBehaviour b in live) if (Started(b)) Call(b, "OnGUI");
             foreach (KeyValuePair<Object, float> d in pendingDestroys.Where(d => d.Value <= Time.time + 1e-4f).ToList())
             {
                 pendingDestroys.Remove(d);
@@ -88,7 +89,7 @@ namespace UnityEngine
 
         internal static MethodInfo Find(Type t, string name)
         {
-            string key = t.FullName + "." + name;
+            (Type, string) key = (t, name);
             MethodInfo m;
             if (methods.TryGetValue(key, out m)) return m;
             for (Type s = t; s != null && m == null; s = s.BaseType)
