@@ -63,7 +63,10 @@ public class HudManager : MonoBehaviour
         shown = next;
         // Set before the menu bar shows, since it highlights the current tab.
         current = screen;
-        next.Show();
+        // Shown once the caller has finished: game over saves the score and statistics before the
+        // GoodJob screen reads them and ends the game.
+        CancelInvoke("ShowCurrent");
+        Invoke("ShowCurrent", 0f);
         if (screen == AllScreens.Qg || screen == AllScreens.Shop || screen == AllScreens.Facebook)
             MenuBarHud.Instance.Show();
         else
@@ -72,6 +75,11 @@ public class HudManager : MonoBehaviour
         Animating = true;
         CancelInvoke("EndAnimating");
         Invoke("EndAnimating", ValuesManager.Instance.TransitionDuration);
+    }
+
+    private void ShowCurrent()
+    {
+        shown.Show();
     }
 
     private void EndAnimating()

@@ -12,6 +12,7 @@ namespace UnityEngine
 		static GameObject holder;
 		static Dictionary<Music, AudioSource> musics = new Dictionary<Music, AudioSource>();
 		static Dictionary<AudioSource, Sound> sounds = new Dictionary<AudioSource, Sound>();
+		static float appliedMax = -1;
 
 		/// <summary>
 		/// Forgets the sources of an earlier object.
@@ -21,6 +22,7 @@ namespace UnityEngine
 			holder = pHolder;
 			musics.Clear();
 			sounds.Clear();
+			appliedMax = -1;
 		}
 
 		/// <summary>
@@ -134,6 +136,11 @@ namespace UnityEngine
 		/// </summary>
 		public static void SetMaxVolumeTest(float v, float before)
 		{
+			// A sound slider moves its twin, which calls this again with the same old maximum: scale
+			// from the maximum applied last, so the volumes are scaled once.
+			if (appliedMax >= 0)
+				before = appliedMax;
+			appliedMax = v;
 			foreach (KeyValuePair<Music, AudioSource> music in musics)
 				music.Value.volume = before > 0 ? music.Value.volume * v / before : (music.Key.muted ? 0 : v);
 			if (before <= 0)
