@@ -37,7 +37,8 @@ public static class Program
     {
         switch (words[0])
         {
-            case "click": Click(words[1], words.Length > 2 ? words[2] : null); Engine.Frame(); break;
+            // A button press is a tap too: the game's miss check sees it and the button's touchedSomething cancels it.
+            case "click": Click(words[1], words.Length > 2 ? words[2] : null); Engine.Tap(new Vector3(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f, 0), null); Engine.Frame(); break;
             case "slider": Slider(words[1], float.Parse(words[2], CultureInfo.InvariantCulture)); Engine.Frame(); break;
             case "wait": Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
             case "shoot": Shoot(words.Length > 1 ? words[1] : null); break;
