@@ -55,43 +55,31 @@ public class HudManager : MonoBehaviour
             GameHud.Instance.PauseClicked(true);
     }
 
-    /// <summary>
-    /// The screen shown before slides out first and the new one comes in once it has gone, so what
-    /// the caller does after asking for a screen (a game over saves its score) comes before the
-    /// new screen's Show.
-    /// </summary>
     public void Show(AllScreens screen)
     {
         Hud next = GetHud(screen);
-        bool replacing = shown != null && shown != next;
-        if (replacing)
+        if (shown != null && shown != next)
             shown.Hide();
         shown = next;
         // Set before the menu bar shows, since it highlights the current tab.
         current = screen;
-        if (!HasMenuBar(screen))
+        // Shown once the caller has finished: game over saves the score and statistics before the
+        // GoodJob screen reads them and ends the game.
+        CancelInvoke("ShowCurrent");
+        Invoke("ShowCurrent", 0f);
+        if (screen == AllScreens.Qg || screen == AllScreens.Shop || screen == AllScreens.Facebook)
+            MenuBarHud.Instance.Show();
+        else
             MenuBarHud.Instance.Hide();
 
         Animating = true;
-        CancelInvoke("ShowCurrent");
         CancelInvoke("EndAnimating");
-        if (replacing)
-            Invoke("ShowCurrent", ValuesManager.Instance.TransitionDuration);
-        else
-            ShowCurrent();
         Invoke("EndAnimating", ValuesManager.Instance.TransitionDuration);
-    }
-
-    private static bool HasMenuBar(AllScreens screen)
-    {
-        return screen == AllScreens.Qg || screen == AllScreens.Shop || screen == AllScreens.Facebook;
     }
 
     private void ShowCurrent()
     {
         shown.Show();
-        if (HasMenuBar(current))
-            MenuBarHud.Instance.Show();
     }
 
     private void EndAnimating()
