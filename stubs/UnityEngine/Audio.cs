@@ -14,8 +14,6 @@ namespace UnityEngine
         public float volume = 1f;
         public float pitch = 1f;
         public bool loop;
-        public bool playOnAwake;
-        public bool mute;
         [NonSerialized] bool playing;
         [NonSerialized] float startedAt;
         [NonSerialized] float startOffset;
@@ -44,7 +42,5 @@ namespace UnityEngine
 
         public void Play() { playing = clip != null; startedAt = Time.time; }
         public void Stop() { playing = false; startOffset = 0; }
-        public void Pause() { startOffset = time; playing = false; }
-        public void PlayOneShot(AudioClip c) { }
     }
 }

@@ -14,14 +14,11 @@ namespace UnityEngine
     {
         public Vector3 origin, direction;
         public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-        public Vector3 GetPoint(float d) { return origin + direction * d; }
     }
 
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60f;
         public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
 
         static Camera cached;
         public static Camera main
@@ -34,7 +31,8 @@ namespace UnityEngine
         }
 
         float aspect { get { return (float)Screen.width / Screen.height; } }
-        float tanHalf { get { return (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2); } }
+        // A vertical field of view of 60 degrees.
+        float tanHalf { get { return (float)Math.Tan(30f * Mathf.Deg2Rad); } }
 
         public Vector3 WorldToViewportPoint(Vector3 p)
         {

@@ -24,7 +24,6 @@ namespace UnityEngine
         public static void Frame()
         {
             Time.time += FrameTime;
-            Time.frameCount++;
             List<MonoBehaviour> live = Running();
             foreach (MonoBehaviour b in live) if (!b.started && Runs(b)) { b.started = true; Call(b, "Start"); }
             foreach (MonoBehaviour b in live) if (Started(b)) Call(b, "FixedUpdate");
@@ -199,7 +198,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float time { get; internal set; }
-        public static int frameCount { get; internal set; }
         public static float deltaTime { get { return Engine.FrameTime; } }
         public static float fixedDeltaTime { get { return Engine.FrameTime; } }
     }
@@ -215,9 +213,8 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
     }
 
-    public class YieldInstruction { }
-    public sealed class Coroutine : YieldInstruction { }
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class Coroutine { }
+    public sealed class WaitForSeconds
     {
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
@@ -226,7 +223,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
     }
 }

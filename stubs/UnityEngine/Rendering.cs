@@ -36,22 +36,18 @@ namespace UnityEngine
         public Shader shader;
         public Texture mainTexture;
         public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; name = source.name; }
     }
 
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect }; }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture }; }
     }
 
     public struct Bounds
     {
         public Vector3 center, size;
         public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-        public Vector3 min { get { return center - size / 2; } }
-        public Vector3 max { get { return center + size / 2; } }
     }
 
     public class Mesh : Object
@@ -81,12 +77,9 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        [NonSerialized] bool _enabled = true;
-        public bool enabled { get { return _enabled; } set { _enabled = value; } }
         public Material sharedMaterial;
         public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
         public Rendering.ShadowCastingMode shadowCastingMode = Rendering.ShadowCastingMode.On;
-        public bool receiveShadows = true;
     }
 
     public class MeshRenderer : Renderer { }
@@ -100,22 +93,14 @@ namespace UnityEngine
         public void SetPosition(int index, Vector3 position) { positions[index] = position; }
     }
 
-    public class Collider : Component
-    {
-        [NonSerialized] bool _enabled = true;
-        public bool enabled { get { return _enabled; } set { _enabled = value; } }
-    }
-
-    public class BoxCollider : Collider
+    public class BoxCollider : Component
     {
         public Vector3 size = Vector3.one;
-        public Vector3 center;
     }
 
     public struct CharacterInfo
     {
         public int glyphWidth;
-        public int advance;
     }
 
     /// <summary>A stand-in metric: each glyph is half the font size wide.</summary>
@@ -123,15 +108,14 @@ namespace UnityEngine
     {
         public bool GetCharacterInfo(char ch, out CharacterInfo info, int size)
         {
-            info = new CharacterInfo { glyphWidth = size / 2, advance = size / 2 };
+            info = new CharacterInfo { glyphWidth = size / 2 };
             return true;
         }
     }
 
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
 
-    public class GUIStyleState { public Color textColor = Color.black; }
+    public class GUIStyleState { public Color textColor; }
 
     public class GUIStyle
     {
@@ -145,7 +129,6 @@ namespace UnityEngine
         /// <summary>The labels drawn in this frame's OnGUI, for the host's screen.</summary>
         public static readonly List<string> labels = new List<string>();
         public static void Label(Rect position, string text, GUIStyle style) { labels.Add(text); }
-        public static void Label(Rect position, string text) { labels.Add(text); }
     }
 
     public struct UIVertex
@@ -153,6 +136,5 @@ namespace UnityEngine
         public Vector3 position;
         public Color color;
         public Vector2 uv0;
-        public static UIVertex simpleVert { get { return new UIVertex { color = Color.white }; } }
     }
 }

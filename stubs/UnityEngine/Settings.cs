@@ -54,7 +54,6 @@ namespace UnityEngine
         }
         public static void SetInt(string key, int value) { Values[key] = value.ToString(CultureInfo.InvariantCulture); Save(); }
         public static void SetFloat(string key, float value) { Values[key] = value.ToString("R", CultureInfo.InvariantCulture); Save(); }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteAll() { Values.Clear(); Save(); }
         /// <summary>Forgets what was read, so the next read comes from the file, as a new start would.</summary>
         public static void Reload() { values = null; }

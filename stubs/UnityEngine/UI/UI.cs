@@ -13,15 +13,7 @@ namespace UnityEngine.Events
     {
         readonly List<Action<T0>> listeners = new List<Action<T0>>();
         public void AddListener(Action<T0> call) { listeners.Add(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke(T0 arg) { foreach (Action<T0> l in listeners.ToArray()) l(arg); }
-    }
-
-    public class UnityEvent
-    {
-        readonly List<Action> listeners = new List<Action>();
-        public void AddListener(Action call) { listeners.Add(call); }
-        public void Invoke() { foreach (Action l in listeners.ToArray()) l(); }
     }
 }
 
@@ -35,22 +27,17 @@ namespace UnityEngine.UI
         protected virtual void OnFillVBO(List<UIVertex> vbo) { }
     }
 
-    public class MaskableGraphic : Graphic { }
-
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         public string text = "";
         public int fontSize = 14;
-        public Font font;
     }
 
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
         public Sprite sprite;
         public Sprite overrideSprite;
         public float fillAmount = 1f;
-        public Type type;
     }
 
     public class Selectable : MonoBehaviour
@@ -58,10 +45,7 @@ namespace UnityEngine.UI
         public bool interactable = true;
     }
 
-    public class Button : Selectable
-    {
-        public Events.UnityEvent onClick = new Events.UnityEvent();
-    }
+    public class Button : Selectable { }
 
     public class Slider : Selectable
     {
