@@ -113,8 +113,8 @@ public static class Scene
         Add<GameServicesManager>("GameServicesManager");
         Add<SoundBank>("SoundBank").gameObject.AddComponent<SoundEventManager>();
         PluginScript plugin = Add<PluginScript>("PluginScript");
-        plugin.googlshare = "https://play.google.com/store/apps/details?id=com.example.railshooter";
-        plugin.minipage = "https://www.facebook.com/railshooter";
+        plugin.googlshare = "https://store.example/railshooter";
+        plugin.minipage = "https://page.example/railshooter";
         Add<FacebookPlugin>("FacebookPlugin");
         Add<VideoReward>("VideoReward");
         Add<AppOfTheDayU5>("AppOfTheDayU5");
