@@ -131,6 +131,7 @@ public class ContinueHud : Hud
 		// The first tick comes after one second and shows 9.
 		timer = 10;
 		timerlbl.text = "10";
+		scoreLabel.text = TextManager.translate["ScoreGoodJob"].Replace("%1s", "" + Player.Instance.Score);
 		InvokeRepeating ("DecreaseTimer", 1f, 1);
 
 

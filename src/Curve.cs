@@ -206,9 +206,7 @@ public class Curve : MonoBehaviour
                 currentPos -= 1.0f;
                 currentSector++;
 
-                // Checked before the wrap below, so the divisibility test uses the unwrapped
-                // index.
-                if (Player.Instance.isInGame && currentSector % DecreaseTargetRate == 0)
+                if (Player.Instance.isInGame)
                 {
                     SectorPassed();
                 }
@@ -929,9 +927,8 @@ public class Curve : MonoBehaviour
                         }
                         else
                         {
-                            // Values 0 to 5; 5 matches no branch and leaves the allocated type
-                            // unchanged.
-                            int randomType = UnityEngine.Random.Range(0, 6);
+                            // Values 0 to 4, one for each malus type.
+                            int randomType = UnityEngine.Random.Range(0, 5);
 
                             if (randomType == 0)
                                 target.type = TargetType.Surchauffe;

@@ -134,7 +134,7 @@ public class GameOverHud : Hud {
 		if(waitingForMissionPopupToGiveRewards && !HudManager.Instance.HasActivePopups()){
 				waitingForMissionPopupToGiveRewards = false;
 				GoldManager.Instance.GiveGoldToGive();
-				RankManager.Instance.GiveXp(RankManager.Instance.GetXpGain());
+				RankManager.Instance.GiveXpToGive();
 		}
 	}
 	

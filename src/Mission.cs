@@ -38,7 +38,7 @@ public class Mission{
 	}
 	
 	/// <summary>
-	/// Side effects run in order: mark done, notify MissionManager, queue the gold, build the text,
+	/// Side effects run in order: mark done, notify MissionManager, queue the gold and XP, build the text,
 	/// report analytics, then show the popup. Nothing here stops a second call from granting the
 	/// reward again.
 	/// </summary>
@@ -47,6 +47,7 @@ public class Mission{
 		completed = true;
 		MissionManager.Instance.CompletedMission();
 		GoldManager.Instance.AddGoldToGive(goldReward);
+		RankManager.Instance.AddXpToGive(xpReward);
 		// Types not handled by the switch leave the popup text empty.
 		string reward = string.Empty;
 		switch(type)

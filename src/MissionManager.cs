@@ -668,6 +668,7 @@ public class MissionManager : MonoBehaviour
             Mission1Xp.gameObject.SetActive(true);
             Mission1Xp.text = "" + mission1.xpReward;
             Mission1XpIcn.gameObject.SetActive(true);
+            mission1circle.gameObject.SetActive(true);
             Mission1progress.gameObject.SetActive(true);
             Mission1progress.fillAmount = mission1.getPourcent();
             if (mission1.isIncremental())
@@ -699,6 +700,7 @@ public class MissionManager : MonoBehaviour
             Mission2Xp.gameObject.SetActive(true);
             Mission2Xp.text = "" + mission2.xpReward;
             Mission2XpIcn.gameObject.SetActive(true);
+            mission2circle.gameObject.SetActive(true);
             Mission2progress.fillAmount = mission2.getPourcent();
             Mission2progress.gameObject.SetActive(true);
             if (mission2.isIncremental())
@@ -730,6 +732,7 @@ public class MissionManager : MonoBehaviour
             Mission3Xp.gameObject.SetActive(true);
             Mission3Xp.text = "" + mission3.xpReward;
             Mission3XpIcn.gameObject.SetActive(true);
+            mission3circle.gameObject.SetActive(true);
             Mission3progress.fillAmount = mission3.getPourcent();
             Mission3progress.gameObject.SetActive(true);
             if (mission3.isIncremental())

@@ -239,8 +239,10 @@ public class Player : MonoBehaviour
         // shotMissed, and the counters reset below clear that again.
         TargetMissed();
         bonusSpeed = 0;
-        // These repeating invokes are never cancelled in the shown code, so each Reset adds
-        // another pair, and the handlers added to the timer likewise pile up across runs.
+        // The previous run's repeating invokes and timer handlers are removed first, so they never
+        // pile up across runs.
+        CancelInvoke("AddOneSecond");
+        CancelInvoke("DecrementBonusSpeed");
         InvokeRepeating("AddOneSecond", 1f, 1f);
         InvokeRepeating("DecrementBonusSpeed", 1f, 1f);
         // Each tempsLevel grants 2 extra seconds; the value is cast to int, so fractional seconds
@@ -248,6 +250,9 @@ public class Player : MonoBehaviour
         initTime = ValuesManager.Instance.InitGameTime + ValuesManager.Instance.tempsLevel.val * 2;
         timer.init(0, (int)initTime);
 
+        timer.NotifyChangeText -= GameHud.Instance.UpdateTimerDisplay;
+        timer.NotifyChangeText -= GameProHud.Instance.UpdateTimerDisplay;
+        timer.onFinish -= GameOver;
         timer.NotifyChangeText += GameHud.Instance.UpdateTimerDisplay;
         timer.NotifyChangeText += GameProHud.Instance.UpdateTimerDisplay;
 
@@ -743,6 +748,7 @@ public class Player : MonoBehaviour
         MissionManager.Instance.BonusTargetShotCheck(bonusTargetShot);
         MissionManager.Instance.MalusTargetShotCheck(malusTargetShot);
         MissionManager.Instance.ScoreCheck(Score);
+        MissionManager.Instance.ScorePerFiveGameCheck(Score);
         MissionManager.Instance.CheckAccuracy((int)(accuracy));
         MissionManager.Instance.UpdateMissionVisual();
 
@@ -791,6 +797,7 @@ public class Player : MonoBehaviour
         else
         {
             checkCamSpeedEnd = true;
+            camSpeedStart = Time.time;
         }
     }
 
@@ -807,9 +814,7 @@ public class Player : MonoBehaviour
         if (timeSlowed)
         {
             this.CancelInvoke("SlowTimeDesactivated");
-            // A retrigger resets the timer to BonusDuration + BonusLevel, while the first trigger
-            // uses MalusDuration.
-            this.Invoke("SlowTimeDesactivated", (ValuesManager.Instance.BonusDuration + ValuesManager.Instance.BonusLevel.val));
+            this.Invoke("SlowTimeDesactivated", ValuesManager.Instance.MalusDuration);
             return;
         }
 

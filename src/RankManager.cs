@@ -84,7 +84,7 @@ public class RankManager : MonoBehaviour
 
     public void GiveXpToGive()
     {
-        xpAmount.val += xpToGive;
+        GiveXp(xpToGive);
         xpToGive = 0;
     }
 

@@ -628,14 +628,14 @@ public void StartAllWhenEnterGame(){
     
     // With sec = 0, pourc = 1; with sec = 5, pourc = 0. Values of sec above 5 make pourc negative.
     float pourc = 1f - sec / 5f;
-    // The first call only starts the fade-in; the curve volume is written directly on every later
-    // call while the layer is unmuted, and it is not capped by MaxSoundLevel.
+    // The first call only starts the fade-in; the curve volume, capped by MaxSoundLevel, is written
+    // on every later call while the layer is unmuted.
     if(Musics.music_alert3.muted){
       Musics.music_alert3.StartUnMute(0.01f);
     }else{
       //y = -(2.5/(x - 2)) - 1
       float vol =  -(2.5f / (pourc - 2f)) - 1f;
-      Musics.music_alert3.ac.volume = vol;
+      Musics.music_alert3.ac.volume = Mathf.Min(vol, MaxSoundLevel);
     }
   }
   public void StopAlert1(){

@@ -155,13 +155,11 @@ public class Target : MonoBehaviour, ObjectSpawner<Target>.ISpawnable {
 
         if (isMoving == true && willnotmove == false) {
 
-            // While frozen the method returns early, which also skips the bonus-expiry checks
-            // below for this frame.
+            // While frozen the leg's start moves on by the frame's time, so the target holds its
+            // place; the bonus-expiry checks below still run.
             if (ValuesManager.Instance.freezeBonusActivated == true)
             {
-                float pauseTime = Time.time - startTime;
-                startTime += pauseTime;
-                return;
+                startTime += Time.deltaTime;
             }
             else {
                 float speedMalusMilti = 1f;
@@ -227,6 +225,7 @@ public class Target : MonoBehaviour, ObjectSpawner<Target>.ISpawnable {
             if (Player.Instance.checkFreezeMoveEnd == true && (timeNow - Player.Instance.freezeMoveStart) >= (ValuesManager.Instance.BonusDuration + ValuesManager.Instance.BonusLevel.val + Player.Instance.FreezeMoveExtension))
             {
                 Player.Instance.checkFreezeMoveEnd = false;
+                Player.Instance.FreezeMoveExtension = 0;
                 ValuesManager.Instance.freezeBonusActivated = false;
                 Invoke("stopFreeze", 0.05f);
             }
@@ -235,6 +234,7 @@ public class Target : MonoBehaviour, ObjectSpawner<Target>.ISpawnable {
 
     private void stopScaleUp() {
         Player.Instance.checkScaleUpEnd = false;
+        Player.Instance.TargetScaleUpExtension = 0;
     }
 
     private void stopFreeze()
@@ -377,12 +377,10 @@ public class Target : MonoBehaviour, ObjectSpawner<Target>.ISpawnable {
     {
         if (Player.Instance.isInCombo)
         {
-            Player.Instance.Score += ValuesManager.Instance.TargetScoreBonus + ValuesManager.Instance.ComboBonusPoints * (ValuesManager.Instance.ComboLevel.val + 1);
+            Player.Instance.Score += ValuesManager.Instance.TargetSpecialScoreBonus + ValuesManager.Instance.ComboBonusPoints * (ValuesManager.Instance.ComboLevel.val + 1);
         }
         else
         {
-            // The special score bonus only applies outside a combo. In a combo, the standard combo
-            // formula replaces it.
             Player.Instance.Score += ValuesManager.Instance.TargetSpecialScoreBonus;
         }
 
@@ -407,9 +405,11 @@ public class Target : MonoBehaviour, ObjectSpawner<Target>.ISpawnable {
             // The flag is set before TargetKilled, so that call's expiry checks and ScaleMeUp
             // already see extended-bonus mode.
             Player.Instance.checkScaleUpEnd = true;
+            Player.Instance.scaleUpStart = Time.time;
         }
 
         TargetKilled();
+        ValuesManager.Instance.StartScaleBonus();
 
         // Only targets in activated sectors are resized. Sectors with no target list are skipped.
         List<Curve.Sector> lst = Player.Instance.curve.GetActivatedSectors();

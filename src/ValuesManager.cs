@@ -164,19 +164,21 @@ public class ValuesManager : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Can go negative once the bonus has expired. It adds 2 * BonusLevel.val while the stop timer
-	/// adds it once, so with duration 10 and level 2 this starts at 14 while the bonus ends at 12.
+	/// Can go negative once the bonus has expired. With duration 10 and level 2 this starts at 12,
+	/// when the stop timer ends the bonus.
 	/// </summary>
 	public float ScaleRemainingTime()
 	{
 		float ellapsedTime = Time.time - scaleBonusStartTime;
 		
-		return Instance.BonusDuration + 2 * Instance.BonusLevel.val - ellapsedTime;		
+		return Instance.BonusDuration + Instance.BonusLevel.val - ellapsedTime;		
 	}
 	
 	public void	StartFreezeBonus()
 	{
 		freezeBonusActivated = true;	
+		CancelInvoke("StopFreezeBonus");
+		Player.Instance.freezeMoveStart = Time.time;
 		
 		// When extension is allowed, no timer is set here and ending the freeze is left to Player,
 		// which is told to watch for it through checkFreezeMoveEnd.
@@ -193,10 +195,9 @@ public class ValuesManager : MonoBehaviour
 	
 	public void	StartSpeedItemMalus()
 	{
-		// A second call before the first timer fires queues another Invoke; the earlier one still
-		// clears the flag at its own time, so a restarted malus can end early.
 		speedItemMalusActivated = true;		
 		
+		CancelInvoke("StopSpeedItemMalus");
 		Invoke("StopSpeedItemMalus", MalusDuration);
 	}
 	
