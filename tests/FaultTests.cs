@@ -21,6 +21,7 @@ public class FaultTests : GameTest
     /// <summary>Taps the farthest target in view but the spared one, made of the given type (a near one may go with its sector in the tap's frame).</summary>
     void Hit(TargetType type)
     {
+        Wait(0.1f); // the previous tap's miss check has run
         for (int i = 0; i < 200 && !Program.TargetsInView().Any(x => x != spared); i++) Engine.Frame();
         Target t = Program.TargetsInView().Last(x => x != spared);
         t.type = type;

@@ -19,6 +19,8 @@ public abstract class GameTest : IDisposable
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", save);
         PlayerPrefs.Reload();
         PlayerPrefs.DeleteAll();
+        // The same draws each time, so a test plays the same level on every run.
+        UnityEngine.Random.InitState(1);
         Scene.Load();
         Engine.Frame();
     }

@@ -295,6 +295,7 @@ public class OverheatBarTests : RunTest
         Assert.All(bar.filterList, f => Assert.True(f.activeSelf));
         Wait(0.35f);
         Assert.All(bar.filterList, f => Assert.False(f.activeSelf)); // they flash
+        while (Program.TargetsInView().Length == 0) Engine.Frame();
         Target target = Program.TargetsInView().First();
         Assert.True(Program.Shoot(null));
         Wait(0.1f);

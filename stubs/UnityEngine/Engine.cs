@@ -12,18 +12,21 @@ namespace UnityEngine
     {
         public const float FrameTime = 0.02f;
         internal static List<GameObject> objects = new List<GameObject>();
-        internal class Invocation { public MonoBehaviour target; public string method; public float due, repeat; }
-        internal class Routine { public MonoBehaviour owner; public IEnumerator body; public float resumeAt; }
+        internal class Invocation { public MonoBehaviour target; public string method; public double due; public float repeat; }
+        internal class Routine { public MonoBehaviour owner; public IEnumerator body; public double resumeAt; }
         internal static List<Invocation> invokes = new List<Invocation>();
         internal static List<Routine> coroutines = new List<Routine>();
-        static List<KeyValuePair<Object, float>> pendingDestroys = new List<KeyValuePair<Object, float>>();
+        static List<KeyValuePair<Object, double>> pendingDestroys = new List<KeyValuePair<Object, double>>();
+        static long frames;
+        // Kept as a frame count, so timers stay exact however long the program runs.
+        internal static double Now { get { return frames * 0.02; } }
         static GameObject tapped;
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
         /// <summary>Runs one frame of 0.02 s.</summary>
         public static void Frame()
         {
-            Time.time += FrameTime;
+            frames++;
             List<MonoBehaviour> live = Running();
             foreach (MonoBehaviour b in live) if (!b.started && Runs(b)) { b.started = true; Call(b, "Start"); }
             foreach (MonoBehaviour b in live) if (Started(b)) Call(b, "FixedUpdate");
@@ -35,7 +38,7 @@ namespace UnityEngine
             foreach (MonoBehaviour b in live) if (Started(b)) Call(b, "LateUpdate");
             GUI.labels.Clear();
             foreach (MonoBehaviour b in live) if (Started(b)) Call(b, "OnGUI");
-            foreach (KeyValuePair<Object, float> d in pendingDestroys.Where(d => d.Value <= Time.time + 1e-4f).ToList())
+            foreach (KeyValuePair<Object, double> d in pendingDestroys.Where(d => d.Value <= Now + 1e-6).ToList())
             {
                 pendingDestroys.Remove(d);
                 DestroyNow(d.Key);
@@ -131,14 +134,14 @@ namespace UnityEngine
         internal static void AddInvoke(MonoBehaviour b, string method, float time, float repeat)
         {
             if (Find(b.GetType(), method) == null) { Debug.LogError("Trying to Invoke method: " + b.GetType().Name + "." + method + " couldn't be called."); return; }
-            invokes.Add(new Invocation { target = b, method = method, due = Time.time + time, repeat = repeat });
+            invokes.Add(new Invocation { target = b, method = method, due = Now + time, repeat = repeat });
         }
 
         static void RunInvokes()
         {
             foreach (Invocation i in invokes.OrderBy(i => i.due).ToList())
             {
-                if (!invokes.Contains(i) || i.due > Time.time + 1e-4f) continue;
+                if (!invokes.Contains(i) || i.due > Now + 1e-6) continue;
                 if (i.target == null) { invokes.Remove(i); continue; }
                 if (i.repeat > 0) i.due += i.repeat; else invokes.Remove(i);
                 Call(i.target, i.method);
@@ -156,7 +159,7 @@ namespace UnityEngine
         {
             if (!r.body.MoveNext()) return false;
             WaitForSeconds w = r.body.Current as WaitForSeconds;
-            r.resumeAt = Time.time + (w != null ? w.seconds : FrameTime / 2);
+            r.resumeAt = Now + (w != null ? w.seconds : FrameTime / 2);
             return true;
         }
 
@@ -165,11 +168,11 @@ namespace UnityEngine
             foreach (Routine r in coroutines.ToList())
             {
                 if (r.owner == null || !r.owner.gameObject.activeInHierarchy) { coroutines.Remove(r); continue; }
-                if (r.resumeAt <= Time.time + 1e-4f && !Step(r)) coroutines.Remove(r);
+                if (r.resumeAt <= Now + 1e-6 && !Step(r)) coroutines.Remove(r);
             }
         }
 
-        internal static void ScheduleDestroy(Object o, float at) { pendingDestroys.Add(new KeyValuePair<Object, float>(o, at)); }
+        internal static void ScheduleDestroy(Object o, float delay) { pendingDestroys.Add(new KeyValuePair<Object, double>(o, Now + delay)); }
 
         internal static void DestroyNow(Object o)
         {
@@ -197,7 +200,7 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float time { get; internal set; }
+        public static float time { get { return (float)Engine.Now; } }
         public static float deltaTime { get { return Engine.FrameTime; } }
         public static float fixedDeltaTime { get { return Engine.FrameTime; } }
     }

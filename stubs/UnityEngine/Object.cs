@@ -25,7 +25,7 @@ namespace UnityEngine
         public override string ToString() { return name; }
 
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
-        public static void Destroy(Object obj, float t) { if (!(obj is null)) Engine.ScheduleDestroy(obj, Time.time + t); }
+        public static void Destroy(Object obj, float t) { if (!(obj is null)) Engine.ScheduleDestroy(obj, t); }
         public static void DestroyImmediate(Object obj) { if (!(obj is null)) Engine.DestroyNow(obj); }
 
         public static Object Instantiate(Object original) { return Cloner.Clone(original); }
