@@ -140,6 +140,7 @@ public class Statpopup : MessagePopup
     {
         PluginScript.Instance.track("menu/Stats");
         GetFullString();
+        Show();
     }
 
     public void HideStat()

@@ -71,7 +71,6 @@ public class ExtraJobTests : GameTest
             PlayerPrefs.SetInt(key, v);
         Restart();
         Click("Statpopup.ShowStat");
-        Click("Statpopup.Show");
         string[] screen = ScreenText().Split('\n').Select(l => l.Trim()).ToArray();
         foreach (string line in new[] { "bestScore: Best score", "bestScoreValue: 4200", "bestDistance: Best distance", "bestDistanceValue: 1234 m",
             "totalDistance: Total distance", "totalDistanceValue: 5678 m", "averageAccuracy: Average accuracy", "averageAccuracyValue: 87 %",
