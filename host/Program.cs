@@ -52,9 +52,21 @@ public static class Program
 
     static Component Find(string typeName)
     {
-        Component c = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(b => b.GetType().Name == typeName);
+        // A player presses what is shown: one on an enabled canvas (on it or above it) comes first.
+        MonoBehaviour[] live = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Where(b => b.GetType().Name == typeName).ToArray();
+        Component c = live.FirstOrDefault(OnShownCanvas) ?? live.FirstOrDefault();
         if (c == null) throw new ArgumentException("no live " + typeName);
         return c;
+    }
+
+    static bool OnShownCanvas(Component c)
+    {
+        for (Transform t = c.transform; t != null; t = t.parent)
+        {
+            Canvas canvas = t.GetComponent<Canvas>();
+            if (canvas != null && canvas.enabled) return true;
+        }
+        return false;
     }
 
     static void Click(string target, string arg)
@@ -62,10 +74,13 @@ public static class Program
         string[] parts = target.Split('.');
         Component c = Find(parts[0]);
         MethodInfo m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-            .FirstOrDefault(x => x.Name == parts[1] && x.GetParameters().Length == (arg == null ? 0 : 1));
+            .OrderBy(x => x.GetParameters().Length).FirstOrDefault(x => x.Name == parts[1] && x.GetParameters().Length >= (arg == null ? 0 : 1)
+                && x.GetParameters().Skip(arg == null ? 0 : 1).All(p => p.IsOptional));
         if (m == null) throw new ArgumentException("no method " + target + (arg == null ? "()" : "(x)"));
-        object[] args = arg == null ? null : new[] { Convert.ChangeType(arg == "true" ? "True" : arg == "false" ? "False" : arg,
-            m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
+        // Parameters past the given argument take their default values.
+        object[] args = m.GetParameters().Select(p => p.DefaultValue).ToArray();
+        if (arg != null) args[0] = Convert.ChangeType(arg == "true" ? "True" : arg == "false" ? "False" : arg,
+            m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture);
         m.Invoke(c, args);
     }
 

@@ -69,7 +69,7 @@ public class MenuJobTests : MenuTest
         Assert.NotEqual(time, GameProHud.Instance.timeLabel.text);
 
         Shoot("normal");
-        Click("GameProHud.PauseClicked", "false");
+        Click("GameProHud.PauseClicked");
         Click("PauseHud.RetryClicked");
         Wait(0.5f);
         Assert.Equal(AllScreens.Ingame, HudManager.Instance.current);
@@ -77,7 +77,7 @@ public class MenuJobTests : MenuTest
         Assert.Contains("timeLabel: 19 s", ScreenText());
 
         Wait(1);
-        Click("GameProHud.PauseClicked", "false");
+        Click("GameProHud.PauseClicked");
         Click("PauseHud.HomeClicked");
         Wait(1.5f);
         Assert.Equal(AllScreens.Home, HudManager.Instance.current);

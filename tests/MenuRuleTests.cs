@@ -67,6 +67,13 @@ public class MenuRuleTests : MenuTest
         Assert.StartsWith("Next mission in ", missions.Mission2Desc.text);
         Assert.False(missions.Mission2Gold.gameObject.activeSelf);
         Assert.Equal("Fly 1000 m in total", missions.Mission3Desc.text);
+
+        // Each press closes the popup that is still shown.
+        Click("MissionPopup.Hide");
+        Wait(1);
+        Click("MissionPopup.Hide");
+        Wait(1);
+        Assert.DoesNotContain("[MissionPopup]", ScreenText());
     }
 
     [Fact]
