@@ -24,7 +24,7 @@ public class AskPopup : MessagePopup
     {
         if (_instance != null && _instance != this)
         {
-            Destroy(_instance);
+            Destroy(this);
             Destroy(this.gameObject);
             return;
         }

@@ -33,7 +33,7 @@ public class ContinueHud : Hud
 	{
 		if (_instance != null && _instance != this)
 		{
-			Destroy(_instance);
+			Destroy(this);
 			Destroy(this.gameObject);
 			return;
 		}
@@ -110,6 +110,7 @@ public class ContinueHud : Hud
 
 	public override void Show()
 	{
+		CancelInvoke("hideAfterAnim");
 		bool videoIsReady = VideoReward.Instance.IsReady();
 
 		if (videoIsReady) {

@@ -29,8 +29,8 @@ public class FacebookFriend : MonoBehaviour {
 		// "%1s" in the translated text is replaced by the score.
 		FriendScoreLbl.text = TextManager.translate["BestScore"].Replace ("%1s",""+score);
 
-		// The picture arrives later through getPictureSuccess; with no failure callback, the image
-		// keeps its current sprite.
+		// The picture arrives later through getPictureSuccess, which hands it on to the row showing
+		// this friend; with no failure callback, the image keeps its current sprite.
 		FacebookPlugin.Instance.getPicture(id, getPictureSuccess, null);
 	}
 
@@ -38,5 +38,6 @@ public class FacebookFriend : MonoBehaviour {
 	{
 
 		FriendFaceImg.sprite = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+		FacebookHud.Instance.PictureArrived(this);
 	}
 }

@@ -47,11 +47,10 @@ public class FacebookHud : Hud {
 
 	void Awake()
 	{
-		// A second instance destroys the registered one as well as its own object, so after a
-		// duplicate no instance stays registered.
+		// A second instance destroys its own object, so the registered one stays.
 		if(_instance != null && _instance != this)
 		{
-			Destroy(_instance);
+			Destroy(this);
 			Destroy(gameObject);
 		}
 		else
@@ -92,6 +91,7 @@ public class FacebookHud : Hud {
 	}
 
 	public override void Show () {
+		CancelInvoke("hideAfterAnim");
 		if(FacebookPlugin.Instance.isConnected){
 			PluginScript.Instance.track("menu/Facebook/Logged");
 		}else{
@@ -267,10 +267,23 @@ public class FacebookHud : Hud {
 			ff4.gameObject.SetActive(true);
 		}
 		UpdateActivatedItems();
+		// The list has just come back, so the fetch that an empty list queues is not sent again.
+		CancelInvoke("GetFriendListWithScore");
 		// The view restarts at the top of the list after a reload.
 		indexSelected = 0;
 	}
 	void FriendListAndScoreFail(string e){}
+
+	/// <summary>
+	/// A friend's picture arrives after the rows were filled; the row showing that friend takes it.
+	/// </summary>
+	public void PictureArrived(FacebookFriend friend){
+		int row = allFriends.IndexOf(friend) - indexSelected;
+		FacebookFriend[] rows = {ff1, ff2, ff3, ff4};
+		if(row >= 0 && row < rows.Length){
+			rows[row].FriendFaceImg.overrideSprite = friend.FriendFaceImg.sprite;
+		}
+	}
 
 
 	/*	FRIENDS LIST TEST	*/

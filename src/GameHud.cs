@@ -38,7 +38,7 @@ public class GameHud : Hud {
 	{
 		if(_instance != null && _instance != this)
 		{
-			Destroy(_instance);
+			Destroy(this);
 			Destroy(gameObject);
 		}
 		else
@@ -100,6 +100,7 @@ public class GameHud : Hud {
 		myCanvas.enabled = false;
 	}
 	public override void Show () {
+		CancelInvoke("hideAfterAnim");
 		myCanvas.enabled = true;
 		for (int i = 0; i < animated.Count; i++) {
 			animated [i].MoveIn ();

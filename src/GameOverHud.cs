@@ -29,7 +29,7 @@ public class GameOverHud : Hud {
 
 	void Awake(){
 		if (_instance != null && _instance != this){
-			Destroy(_instance);
+			Destroy(this);
 			Destroy(this.gameObject);
 		}
 		else{
@@ -72,6 +72,7 @@ public class GameOverHud : Hud {
 
 
 	public override void Show(){
+		CancelInvoke("hideAfterAnim");
 		bool canShowRewardedVideo = VideoReward.Instance.IsReady();
 		
 		if(canShowRewardedVideo){

@@ -38,7 +38,7 @@ public class GameProHud : Hud {
 	{
 		if(_instance != null && _instance != this)
 		{
-			Destroy(_instance);
+			Destroy(this);
 			Destroy(gameObject);
 		}
 		else
@@ -97,6 +97,7 @@ public class GameProHud : Hud {
 		myCanvas.enabled = false;
 	}
 	public override void Show () {
+		CancelInvoke("hideAfterAnim");
 		myCanvas.enabled = true;
 		for (int i = 0; i < animated.Count; i++) {
 			animated [i].MoveIn ();

@@ -30,7 +30,7 @@ public class GameServicesPopup : MessagePopup
     {
         if (_instance != null && _instance != this)
         {
-            Destroy(_instance);
+            Destroy(this);
             Destroy(gameObject);
             return;
         }
@@ -49,6 +49,14 @@ public class GameServicesPopup : MessagePopup
         CollectionEventManager.eventGameServices_onSignInSucceeded += SetLogin;
         CollectionEventManager.eventGameServices_onSignInFailed += SetLogout;
         CollectionEventManager.eventGameServices_onSignInCanceled += SetLogout;
+    }
+
+    // The events are static, so a destroyed popup's handlers are taken off them.
+    private void OnDestroy()
+    {
+        CollectionEventManager.eventGameServices_onSignInSucceeded -= SetLogin;
+        CollectionEventManager.eventGameServices_onSignInFailed -= SetLogout;
+        CollectionEventManager.eventGameServices_onSignInCanceled -= SetLogout;
     }
 
     // Update is called once per frame

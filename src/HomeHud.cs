@@ -17,7 +17,7 @@ public class HomeHud : Hud
     {
         if (_instance != null && _instance != this)
         {
-            Destroy(_instance);
+            Destroy(this);
             Destroy(gameObject);
             return;
         }
@@ -78,6 +78,7 @@ public class HomeHud : Hud
 
     public override void Show()
     {
+        CancelInvoke("hideAfterAnim");
         PluginScript.Instance.track("menu/Home");
         // Show can run before Start has cached the canvas.
         if (myCanvas == null)

@@ -16,7 +16,7 @@ public class HudManager : MonoBehaviour
     {
         if (_instance != null && _instance != this)
         {
-            Destroy(_instance);
+            Destroy(this);
             Destroy(gameObject);
             return;
         }

@@ -39,14 +39,13 @@ public class MenuBarHud : Hud
     }
 
     /// <summary>
-    /// Keeps one instance per scene; a later duplicate destroys itself and the component held by
-    /// the earlier one.
+    /// Keeps one instance per scene; a later duplicate destroys itself and leaves the earlier one.
     /// </summary>
     private void Awake()
     {
         if (_instance != null && _instance != this)
         {
-            Destroy(_instance);
+            Destroy(this);
             Destroy(this.gameObject);
             return;
         }
@@ -96,6 +95,7 @@ public class MenuBarHud : Hud
 
     public override void Show()
     {
+        CancelInvoke("hideAfterAnim");
         // The canvas and the tab highlight are refreshed on every call, even when the bar is
         // already shown.
         myCanvas.enabled = true;

@@ -69,6 +69,7 @@ public class MessagePopup : MonoBehaviour
 
     public void Show()
     {
+        CancelInvoke("hideAfterAnim");
         // Show can run before Start, so the canvas is looked up here too.
         if (myCanvas == null)
         {

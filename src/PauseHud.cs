@@ -35,7 +35,7 @@ public class PauseHud : Hud
     {
         if (_instance != null && _instance != this)
         {
-            Destroy(_instance);
+            Destroy(this);
             Destroy(this.gameObject);
             return;
         }
@@ -81,6 +81,7 @@ public class PauseHud : Hud
 
     public override void Show()
     {
+        CancelInvoke("hideAfterAnim");
         PluginScript.Instance.track("menu/Pause");
         // Volume is lowered here and must be restored by ResumeClicked, HomeClicked or
         // RetryClicked.

@@ -132,10 +132,9 @@ public class Player : MonoBehaviour
     {
         if (_instance != null && _instance != this)
         {
-            // When a second Player awakes, the older component is destroyed and this whole
-            // GameObject is removed too, so no Player is left unless another object still holds
-            // one.
-            Destroy(_instance);
+            // When a second Player awakes, this whole GameObject is removed, so the older Player
+            // stays the one Instance returns.
+            Destroy(this);
             Destroy(this.gameObject);
             return;
         }

@@ -20,7 +20,7 @@ public class QGHud : Hud
     {
         if (_instance != null && _instance != this)
         {
-            Destroy (_instance);
+            Destroy (this);
             Destroy(gameObject);
         }
         else
@@ -59,6 +59,7 @@ public class QGHud : Hud
     }
     public override void Show()
     {
+        CancelInvoke("hideAfterAnim");
         // This strips the ": %1s" placeholder so the label shows only the heading. A translation
         // without that exact sequence is shown unchanged.
         bestScore.text = TextManager.translate["BestScore"].Replace(": %1s",string.Empty);

@@ -22,7 +22,7 @@ public class QuitHud : Hud
     {
         if (_instance != null && _instance != this)
         {
-            Destroy (_instance);
+            Destroy (this);
             Destroy(gameObject);
         }
         else
@@ -61,6 +61,7 @@ public class QuitHud : Hud
     }
     public override void Show()
     {
+        CancelInvoke("hideAfterAnim");
         PluginScript.Instance.track("menu/Quit");
         myCanvas.enabled = true;
         for(int i = 0 ; i < animated.Count ; i++)

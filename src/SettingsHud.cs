@@ -31,7 +31,7 @@ public class SettingsHud : Hud
     {
         if (_instance != null && _instance != this)
         {
-            Destroy (_instance);
+            Destroy (this);
             Destroy(gameObject);
         }
         else
@@ -71,6 +71,7 @@ public class SettingsHud : Hud
     }
     public override void Show()
     {
+        CancelInvoke("hideAfterAnim");
         PluginScript.Instance.track("menu/Facebook/Settings");
         myCanvas.enabled = true;
         // The logout button is shown only while the social plugin reports a connection. This is

@@ -67,11 +67,10 @@ public class ShopHud : Hud
 
       	void Awake()
       	{
-      		// A second instance destroys the existing one's component and then its own object, so
-      		// the newest shop does not survive either.
+      		// A second instance destroys its own object, so the existing shop stays.
       		if(_instance != null && _instance != this)
       		{
-      			Destroy(_instance);
+      			Destroy(this);
       			Destroy(gameObject);
       			return;
       		}
@@ -136,6 +135,7 @@ public class ShopHud : Hud
 
         public override void Show()
         {
+            CancelInvoke("hideAfterAnim");
 
             PluginScript.Instance.track("menu/Facebook/Shop");
 

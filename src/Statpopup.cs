@@ -46,7 +46,7 @@ public class Statpopup : MessagePopup
     {
         if (_instance != null && _instance != this)
         {
-            Destroy(_instance);
+            Destroy(this);
             Destroy(this.gameObject);
             return;
         }

@@ -34,7 +34,7 @@ public class SurchauffeBar : MonoBehaviour
 		if (_instance != null && _instance != this)
 		{
 			//supprime lui-meme
-			Destroy(_instance);
+			Destroy(this);
 			Destroy(this.gameObject);
 			return;
 		}

@@ -21,7 +21,7 @@ public class TutoPopup : MessagePopup
     {
         if (_instance != null && _instance != this)
         {
-            Destroy(_instance);
+            Destroy(this);
             Destroy(this.gameObject);
             return;
         }

@@ -130,12 +130,11 @@ public class ValuesManager : MonoBehaviour
 	
 	void Awake()
 	{
-		// When a second copy wakes, both the previously registered component and this new
-		// GameObject are destroyed, and _instance keeps pointing at the destroyed component, so
-		// Instance then compares equal to null under Unity's overloaded equality.
+		// When a second copy wakes, this new GameObject is destroyed and the previously
+		// registered component stays the one Instance returns.
 		if (_instance != null && _instance != this)
 		{
-			Destroy (_instance);
+			Destroy (this);
 			Destroy (gameObject);
 			return ;
 		}

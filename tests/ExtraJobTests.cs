@@ -7,16 +7,6 @@ using Xunit;
 /// <summary>Jobs 19 to 27: one test a job, then the rules they rest on.</summary>
 public class ExtraJobTests : GameTest
 {
-    /// <summary>What the plug-in stand-ins logged while the action ran.</summary>
-    static string Log(Action act)
-    {
-        TextWriter old = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
-        try { act(); } finally { Console.SetOut(old); }
-        return log.ToString();
-    }
-
     static bool Shown<T>(T popup) where T : Component { return popup.GetComponent<Canvas>().enabled; }
 
     [Fact]

@@ -1,9 +1,10 @@
 using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The faults of issue 6, each shown through the game as a player meets it.</summary>
+/// <summary>The faults of issues 6, 14 and 15, each shown through the game as a player meets it.</summary>
 public class FaultTests : GameTest
 {
     static Player P { get { return Player.Instance; } }
@@ -226,5 +227,90 @@ public class FaultTests : GameTest
         ShortRun();
         while (P.timer.secondes > 3) Engine.Frame();
         Assert.Equal(0f, Musics.music_alert3.ac.volume);
+    }
+
+    [Fact]
+    public void ASecondCopyOfAScreenOrManagerLeavesTheFirstInPlace()
+    {
+        Type[] singletons = { typeof(Player), typeof(SurchauffeBar), typeof(ValuesManager), typeof(HudManager), typeof(HomeHud), typeof(QGHud), typeof(MenuBarHud),
+            typeof(ShopHud), typeof(FacebookHud), typeof(SettingsHud), typeof(GameHud), typeof(GameProHud), typeof(PauseHud), typeof(ContinueHud), typeof(GameOverHud),
+            typeof(QuitHud), typeof(TutoPopup), typeof(AskPopup), typeof(GameServicesPopup), typeof(Statpopup) };
+        Func<Component[]> instances = () => singletons.Select(t => (Component)t.GetProperty("Instance").GetValue(null)).ToArray();
+        Component[] first = instances();
+        foreach (Component c in first) UnityEngine.Object.Instantiate(c.gameObject); // as a scene loaded again
+        Engine.Frame();
+        Assert.Equal(first, instances());
+        Assert.All(first, c => Assert.True(c != null, c.GetType().Name));
+        StartRun();
+        Shoot("normal");
+        Assert.Equal(100, P.Score);
+    }
+
+    [Fact]
+    public void AScreenShownAgainRightAfterItWentStaysShown()
+    {
+        Play();
+        Click("GameHud.PauseClicked");
+        Wait(0.1f);
+        Click("PauseHud.ResumeClicked");
+        Wait(2);
+        Assert.Contains("[GameHud]", ScreenText());
+        Click("GameHud.PauseClicked");
+        Wait(0.1f);
+        Click("PauseHud.ResumeClicked");
+        Wait(0.1f);
+        Click("GameHud.PauseClicked");
+        Wait(2);
+        Assert.Contains("[PauseHud]", ScreenText());
+    }
+
+    [Fact]
+    public void FacebookAsksForScoresOnceAndShowsThePicturesThatCome()
+    {
+        File.WriteAllText("facebook-friends.txt", "");
+        try
+        {
+            Click("HomeHud.PlayClicked");
+            Wait(1);
+            Click("MenuBarHud.FacebookClicked");
+            Wait(1);
+            Assert.Single(Log(() => { Click("FacebookHud.LoginClicked"); Wait(1); }).Split('\n'), l => l.Contains("getAllAppScore"));
+            Click("MenuBarHud.backClicked");
+            Wait(1);
+            Click("HomeHud.SettingsClicked");
+            Wait(1);
+            Click("SettingsHud.FacebookLogoutClicked");
+            Click("SettingsHud.BackClicked");
+            Wait(1);
+            File.WriteAllLines("facebook-friends.txt", new[] { "1;Ann;500", "2;Bob;900" });
+            Click("HomeHud.PlayClicked");
+            Wait(1);
+            Click("MenuBarHud.FacebookClicked");
+            Wait(1);
+            Click("FacebookHud.LoginClicked");
+            Wait(0.1f);
+            FacebookHud fb = FacebookHud.Instance;
+            Assert.NotNull(fb.allFriends[1].FriendFaceImg.sprite);
+            Assert.Equal(fb.allFriends.Select(f => f.FriendFaceImg.sprite), new[] { fb.ff1, fb.ff2 }.Select(f => f.FriendFaceImg.overrideSprite));
+        }
+        finally
+        {
+            File.Delete("facebook-friends.txt");
+        }
+    }
+
+    [Fact]
+    public void ASignInAfterAReloadLeavesTheClosedPopupAlone()
+    {
+        GameServicesPopup old = GameServicesPopup.Instance;
+        Restart();
+        Click("HomeHud.GameServicesClicked");
+        try
+        {
+            Click("GameServicesPopup.LoginClicked");
+            Assert.Contains("LoginText: Sign out", ScreenText());
+            Assert.NotSame(old.AndroidLoggedin, old.HomeImg.sprite);
+        }
+        finally { AndroidPlugin.GameServices.signOut(); }
     }
 }

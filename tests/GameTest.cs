@@ -51,6 +51,16 @@ public abstract class GameTest : IDisposable
 
     protected static void Wait(float seconds) { Engine.Run(seconds); }
 
+    /// <summary>What the plug-in stand-ins logged while the action ran.</summary>
+    protected static string Log(Action act)
+    {
+        TextWriter old = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try { act(); } finally { Console.SetOut(old); }
+        return log.ToString();
+    }
+
     /// <summary>From Home to a running game, past the tutorial on a first run.</summary>
     protected static void StartRun()
     {

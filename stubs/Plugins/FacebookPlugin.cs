@@ -1,5 +1,6 @@
 // Stand-in for the Facebook plug-in (FacebookPlugin): local sign-in, friends from facebook-friends.txt, the player's submitted score.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -122,7 +123,8 @@ public class FacebookPlugin : MonoBehaviour
         }
     }
 
-    // There are no pictures here: every one is a blank 1x1 texture, with no address.
+    // There are no pictures here: every one is a blank 1x1 texture, with no address, that comes
+    // back on the next frame, as a download does.
     public void getPicture(string id, Action<string, string, Texture2D> success, Action<string> fail)
     {
         Console.WriteLine("FacebookPlugin.getPicture(\"" + id + "\")");
@@ -133,8 +135,14 @@ public class FacebookPlugin : MonoBehaviour
         }
         if (success != null)
         {
-            success(id, "", new Texture2D(1, 1));
+            StartCoroutine(NextFrame(() => success(id, "", new Texture2D(1, 1))));
         }
+    }
+
+    private static IEnumerator NextFrame(Action reply)
+    {
+        yield return null;
+        reply();
     }
 
     private static void Fail(Action<string> fail)

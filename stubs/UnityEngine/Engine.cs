@@ -182,6 +182,7 @@ namespace UnityEngine
             {
                 foreach (Transform child in g.transform.children.ToList()) DestroyNow(child.gameObject);
                 if (!(g.transform._parent is null)) g.transform._parent.children.Remove(g.transform);
+                if (g.awakened) foreach (MonoBehaviour b in g.components.OfType<MonoBehaviour>().ToList()) Call(b, "OnDestroy");
                 foreach (Component c in g.components) c.destroyed = true;
                 g.destroyed = true;
                 objects.Remove(g);
@@ -190,6 +191,7 @@ namespace UnityEngine
             {
                 Component c = o as Component;
                 if (c is Transform) return;
+                if (c is MonoBehaviour && c.gameObject.awakened) Call((MonoBehaviour)c, "OnDestroy");
                 o.destroyed = true;
                 if (c != null && c.gameObject != null) c.gameObject.components.Remove(c);
             }
