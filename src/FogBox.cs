@@ -81,6 +81,11 @@ public class FogBox : MonoBehaviour
 	{
 		GameObject go = gameObject;
 
+		// A rebuild makes a new material and texture, so the previous ones are freed.
+		if(_material!=null)
+			DestroyImmediate(_material);
+		if(_texture!=null)
+			DestroyImmediate(_texture);
 		_material = new Material(Shader.Find("Unlit/Texture"));
 		_texture = new Texture2D(1,1);
 		_texture.SetPixel(0,0,_mainColor);
@@ -510,9 +515,11 @@ public class FogBox : MonoBehaviour
 			tCount+=6;
 		}
 		
-		// Vertices go before colours, normals and UVs, whose lengths must match them. Triangles go
-		// last so their indices are checked against the new vertex count.
+		// The old triangles are cleared first, since fewer faces give fewer vertices than they
+		// index. Vertices go before colours, normals and UVs, whose lengths must match them.
+		// Triangles go last so their indices are checked against the new vertex count.
 		_meshRenderer.sharedMaterial = material;
+		_mesh.Clear();
 		_mesh.vertices = _vertices;
 		_mesh.colors = _colors;
 		_mesh.normals = _normals;

@@ -124,11 +124,13 @@ public class GoldManager : MonoBehaviour
       	// Update is called once per frame
       	void Update () {
 
-        // The P key adds 50 animated gold in any build that receives keyboard input.
+        // In the editor only, the P key adds 50 animated gold.
+#if UNITY_EDITOR
         if (Input.GetKeyDown(KeyCode.P))
             {
             GiveGoldWithAnim(50);
             }
+#endif
 
         // Labels refresh only on frames where cpt is zero, which is one frame in five, so the
         // count-up ticks in steps rather than every frame.

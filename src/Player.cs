@@ -709,9 +709,8 @@ public class Player : MonoBehaviour
 
         int totalTimeShot = targetShot + bonusTargetShot + malusTargetShot;
         int shotexist = totalTimeShot + shotMissed;
-        // Accuracy is a percentage truncated to int; with no hits and no misses this is 0 / 0,
-        // which gives NaN.
-        accuracy = (float)totalTimeShot / (float)shotexist;
+        // Accuracy is a percentage truncated to int; with no hits and no misses it is 0.
+        accuracy = shotexist > 0 ? (float)totalTimeShot / (float)shotexist : 0f;
         accuracy *= 100f;
         accuracyTotale.val += (int)accuracy;
         // gameCount was just incremented, so this branch always runs here and gives the mean

@@ -87,6 +87,9 @@ public class SoundBank : MonoBehaviour {
         SoundEventManager.I.StopLoop(Combo2);
         SoundEventManager.I.StopLoop(Combo3);
         SoundEventManager.I.StopLoop(Combo4);
+        // A combo cut off by the end of the game leaves no guard or layer flag set for the next one.
+        highBass1wasplaying = percuswasplaying = slowBasswasplaying = slowdrum1wasplaying = slowdrum2wasplaying = false;
+        isinCombo = isinCombo2 = isinCombo3 = isinCombo4 = false;
     }
     public void StartAllWhenEnterGame()
     {
@@ -102,7 +105,9 @@ public class SoundBank : MonoBehaviour {
         SoundEventManager.I.PlayLoop(music_highbass1);
         SoundEventManager.I.findcfg(music_highbass1).volume(0);
         // These are invoked by method name, so renaming activeAfter8s or ActiveAfter16s silently
-        // stops the layers from ever becoming audible.
+        // stops the layers from ever becoming audible. An earlier game's pending calls go first.
+        CancelInvoke("activeAfter8s");
+        CancelInvoke("ActiveAfter16s");
         Invoke("activeAfter8s", 8f);
         Invoke("ActiveAfter16s", 16f);
     }

@@ -75,7 +75,10 @@ public class SurchauffeBar : MonoBehaviour
 	}
 	public void UnPause()
 	{
-		InvokeRepeating("Decrease",DecreaseRate,DecreaseRate) ;
+		CancelInvoke("Decrease");
+		// Overheated, the bar stays full until Clean restarts the cooling.
+		if (CurrentState < MaxLimit)
+			InvokeRepeating("Decrease",DecreaseRate,DecreaseRate) ;
 
 	}
 
@@ -216,6 +219,7 @@ public class SurchauffeBar : MonoBehaviour
 		}
 		CurrentState = 0;
 		UpdateVisuel();
+		CancelInvoke("Decrease");
 		InvokeRepeating("Decrease",DecreaseRate,DecreaseRate) ;
 		CancelInvoke("FilterAnim");
 		for(int i = 0 ; i<filterList.Length ; i++ )

@@ -132,6 +132,7 @@ public abstract class Tween:MonoBehaviour{
         Init(mfrom);
         startTime=Time.time;
         lerp=0;
+        mStarted=false;
         _isForward=true;
     }
     
@@ -142,6 +143,7 @@ public abstract class Tween:MonoBehaviour{
         Init(mfrom);
         startTime=Time.time;
         lerp=0;
+        mStarted=false;
         _isReverse=true;
     }
     

@@ -153,7 +153,9 @@ public class ValuesManager : MonoBehaviour
 		scaleBonusStartTime = Time.time;
 		
 		// Invoke looks the method up by name, so renaming StopScaleBonus silently stops the bonus
-		// from ending. Example: BonusDuration 10 with BonusLevel.val 2 gives 12 seconds.
+		// from ending. Example: BonusDuration 10 with BonusLevel.val 2 gives 12 seconds. A bonus
+		// taken again starts its time anew.
+		CancelInvoke("StopScaleBonus");
 		Invoke("StopScaleBonus", Instance.BonusDuration + Instance.BonusLevel.val);
 	}
 	

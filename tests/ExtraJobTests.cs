@@ -342,5 +342,11 @@ public class ExtraJobTests : GameTest
         bank.EnterCombo();
         Assert.True(Cfg(bank.combo1).isPlaying);
         Assert.False(Cfg(bank.music_slowBass1).isPlaying);
+        // A game that ends in a combo leaves the next game's first combo free to play.
+        bank.StopGame();
+        bank.StartAllWhenEnterGame();
+        bank.EnterCombo();
+        Assert.True(Cfg(bank.combo1).isPlaying);
+        Assert.False(Cfg(bank.music_slowBass1).isPlaying);
     }
 }

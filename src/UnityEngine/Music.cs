@@ -58,6 +58,7 @@ namespace UnityEngine
 		}
 
 		float muteDuration ;
+		float muteFrom ;
 		float timeCur ;
 		bool muting ;
 		bool unmuting ;
@@ -71,6 +72,7 @@ namespace UnityEngine
 			}
 			muted = true ;
 			timeCur = 0 ;
+			muteFrom = ac.volume ;
 			muteDuration = duration;
 			muting = true ;
 			unmuting = false ;
@@ -132,12 +134,12 @@ namespace UnityEngine
 					muting = false ;
 
 				}else{
-					// Linear fade: with muteDuration 2 and timeCur 0.5, value is 0.25 and volume
-					// 0.75, still capped by MaxSoundLevel.
+					// Linear fade from the volume the mute started at: with muteDuration 2 and
+					// timeCur 0.5, value is 0.25 and volume 0.75 of it, still capped by MaxSoundLevel.
 					value = (timeCur/muteDuration);
 				}
 
-				float toPass = (1-value) ;
+				float toPass = (1-value)*muteFrom ;
 
 				if ( toPass > global::SoundManager.ins.MaxSoundLevel )
 				{

@@ -67,6 +67,8 @@ namespace UnityEngine
         }
 
         public void Optimize() { }
+
+        public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; colors = new Color[0]; uv = new Vector2[0]; triangles = new int[0]; }
     }
 
     public class MeshFilter : Component
