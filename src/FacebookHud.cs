@@ -235,11 +235,10 @@ public class FacebookHud : Hud {
 				allFriends[i].transform.localPosition = hideFriend;
 			}
 		}
-		// The down arrow appears only when there are more than four friends; Top is not changed
-		// here.
-		if(allFriends.Count > 4){
-			Bot.SetActive(true);
-		}
+		// The view starts again at the top: the down arrow appears only when there are more than
+		// four friends, and the up arrow is hidden.
+		Bot.SetActive(allFriends.Count > 4);
+		Top.SetActive(false);
 		if(allFriends.Count == 0){
 			ff1.gameObject.SetActive(false);
 			ff2.gameObject.SetActive(false);
