@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 19 to 27: one test a job, then the rules they rest on.</summary>
+/// <summary>Game services, Home extras, statistics, rate popup, quit, FPS display, fog box, UI tweens, sound bank: one test a job, then the rules they rest on.</summary>
 public class ExtraJobTests : GameTest
 {
     static bool Shown<T>(T popup) where T : Component { return popup.GetComponent<Canvas>().enabled; }

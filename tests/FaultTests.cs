@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The faults of issues 6, 14 and 15, each shown through the game as a player meets it.</summary>
+/// <summary>Faults the game once had, each shown through the game as a player meets it.</summary>
 public class FaultTests : GameTest
 {
     static Player P { get { return Player.Instance; } }
