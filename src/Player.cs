@@ -962,11 +962,11 @@ public class Player : MonoBehaviour
         originalDirection.Normalize();
 
         // The beam starts just below the bottom centre of the view, at the near clip plane.
-        var ray = Camera.main.ViewportToWorldPoint(new Vector3(0.5f, -0.02f, Camera.main.nearClipPlane));
+        var beamStart = Camera.main.ViewportToWorldPoint(new Vector3(0.5f, -0.02f, Camera.main.nearClipPlane));
 
         projectile.SetWidth(0.05f, 0.05f);
         projectile.SetVertexCount(2);
-        projectile.SetPosition(0, ray);
+        projectile.SetPosition(0, beamStart);
         projectile.SetPosition(1, dest);
 
         // Each shot's line is removed after 0.2 seconds.

@@ -90,11 +90,11 @@ public class SurchauffeBar : MonoBehaviour
 			Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 			Vector3 dest = ray.origin + (ray.direction * 50);
 
-			StartCoroutine(MyFunction(dest));
+			StartCoroutine(CheckMissAfterTap(dest));
 		}
 	}
 
-	IEnumerator MyFunction(Vector3 dest)
+	IEnumerator CheckMissAfterTap(Vector3 dest)
 	{
 		// Waits briefly so a hit registered this frame can set touchedSomething before the tap
 		// counts as a miss.

@@ -65,7 +65,7 @@ public class Target : MonoBehaviour, ObjectSpawner<Target>.ISpawnable {
         // Range with int arguments excludes the upper bound, so the value is between 0 and 3. A
         // value of 3 gives a target that never moves, keeps its original collider and keeps its
         // old endpoints.
-        int RanRad = UnityEngine.Random.Range(0, 4);
+        int axis = UnityEngine.Random.Range(0, 4);
         // The prefab collider size is cached on the first Init, so pooled targets that are
         // re-initialised do not keep doubling an already enlarged collider.
         if (FirstColliderSize == Vector3.zero)
@@ -87,14 +87,14 @@ public class Target : MonoBehaviour, ObjectSpawner<Target>.ISpawnable {
         // The target wobbles along one local axis by half its scale on each side. For example, a
         // scale.x of 1 moves it between x+0.5 and x-0.5. The collider size on that axis is doubled
         // so the hit box still covers the whole travel.
-        if (RanRad == 0) {
+        if (axis == 0) {
             float modif = (scale.x*0.5f);
             positionMoving1 = new Vector3(position.x+modif, position.y, position.z);
             positionMoving2 = new Vector3(position.x-modif, position.y, position.z);
 
             x *= 2f;
         }
-        if (RanRad == 1)
+        if (axis == 1)
         {
             float modif = (scale.y * 0.5f);
             positionMoving1 = new Vector3(position.x, position.y+modif, position.z);
@@ -102,7 +102,7 @@ public class Target : MonoBehaviour, ObjectSpawner<Target>.ISpawnable {
 
             y *= 2f;
         }
-        if (RanRad == 2)
+        if (axis == 2)
         {
             float modif = (scale.z * 0.5f);
             positionMoving1 = new Vector3(position.x, position.y, position.z+modif);
@@ -110,7 +110,7 @@ public class Target : MonoBehaviour, ObjectSpawner<Target>.ISpawnable {
 
             z *= 2f;
         }
-        if (RanRad == 3)
+        if (axis == 3)
         {
             willnotmove = true;
         }
@@ -458,40 +458,40 @@ public class Target : MonoBehaviour, ObjectSpawner<Target>.ISpawnable {
     private void CloneTargetKilled()
     {
         Target t;
-        Vector3 direction;
+        Vector3 clonePosition;
 
         #region positions
 
-        direction = position + 2 * Vector3.up;
-        t = (Target)Instantiate(ValuesManager.Instance.targetPrefab, direction, Quaternion.identity);
+        clonePosition = position + 2 * Vector3.up;
+        t = (Target)Instantiate(ValuesManager.Instance.targetPrefab, clonePosition, Quaternion.identity);
         t.SetClone();
 
-        direction = position + 2 * Vector3.down;
-        t = (Target)Instantiate(ValuesManager.Instance.targetPrefab, direction, Quaternion.identity);
+        clonePosition = position + 2 * Vector3.down;
+        t = (Target)Instantiate(ValuesManager.Instance.targetPrefab, clonePosition, Quaternion.identity);
         t.SetClone();
 
-        direction = position + 2*Vector3.right;
-        t = (Target)Instantiate(ValuesManager.Instance.targetPrefab, direction, Quaternion.identity);
+        clonePosition = position + 2*Vector3.right;
+        t = (Target)Instantiate(ValuesManager.Instance.targetPrefab, clonePosition, Quaternion.identity);
         t.SetClone();
 
-        direction = position + 2*Vector3.left;
-        t = (Target)Instantiate(ValuesManager.Instance.targetPrefab, direction, Quaternion.identity);
+        clonePosition = position + 2*Vector3.left;
+        t = (Target)Instantiate(ValuesManager.Instance.targetPrefab, clonePosition, Quaternion.identity);
         t.SetClone();
 
-        direction = position + 2 * Vector3.up + 2 * Vector3.left;
-        t = (Target)Instantiate(ValuesManager.Instance.targetPrefab, direction, Quaternion.identity);
+        clonePosition = position + 2 * Vector3.up + 2 * Vector3.left;
+        t = (Target)Instantiate(ValuesManager.Instance.targetPrefab, clonePosition, Quaternion.identity);
         t.SetClone();
 
-        direction = position + 2 * Vector3.up + 2 * Vector3.right;
-        t = (Target)Instantiate(ValuesManager.Instance.targetPrefab, direction, Quaternion.identity);
+        clonePosition = position + 2 * Vector3.up + 2 * Vector3.right;
+        t = (Target)Instantiate(ValuesManager.Instance.targetPrefab, clonePosition, Quaternion.identity);
         t.SetClone();
 
-        direction = position + 2 * Vector3.down + 2 * Vector3.left;
-        t = (Target)Instantiate(ValuesManager.Instance.targetPrefab, direction, Quaternion.identity);
+        clonePosition = position + 2 * Vector3.down + 2 * Vector3.left;
+        t = (Target)Instantiate(ValuesManager.Instance.targetPrefab, clonePosition, Quaternion.identity);
         t.SetClone();
 
-        direction = position + 2 * Vector3.down + 2 * Vector3.right;
-        t = (Target)Instantiate(ValuesManager.Instance.targetPrefab, direction, Quaternion.identity);
+        clonePosition = position + 2 * Vector3.down + 2 * Vector3.right;
+        t = (Target)Instantiate(ValuesManager.Instance.targetPrefab, clonePosition, Quaternion.identity);
         t.SetClone();
 
         #endregion
