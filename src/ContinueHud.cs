@@ -59,8 +59,7 @@ public class ContinueHud : Hud
 
 	void CheckEnoughGold()
 	{
-		// 500 is the continue price, the same as in ContinueClicked.
-		if (!GoldManager.Instance.CanAfford (500))
+		if (!GoldManager.Instance.CanAfford (ValuesManager.Instance.ContinueGoldCost))
 		{
 			ContinueButton.interactable = false;
 		}
@@ -151,10 +150,10 @@ public class ContinueHud : Hud
 
 	public void ContinueClicked()
 	{
-		if (GoldManager.Instance.CanAfford (500))
+		if (GoldManager.Instance.CanAfford (ValuesManager.Instance.ContinueGoldCost))
 		{
 
-            GoldManager.Instance.RemoveGold(500);
+            GoldManager.Instance.RemoveGold(ValuesManager.Instance.ContinueGoldCost);
         
             PluginScript.Instance.track ("game/Continue/continued");
 
@@ -190,7 +189,7 @@ public class ContinueHud : Hud
 		{
 		case ShowResult.Finished:
 			PluginScript.Instance.track ("unityads/Continue/success");
-			GoldManager.Instance.GiveGoldWithAnim (100);
+			GoldManager.Instance.GiveGoldWithAnim (ValuesManager.Instance.VideoGoldReward);
 			CheckEnoughGold ();
 			break;
 		case ShowResult.Skipped:
