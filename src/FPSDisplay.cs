@@ -7,10 +7,6 @@ public class FPSDisplay : MonoBehaviour
 {
     float deltaTime = 0.0f;
 
-    public FPSDisplay()
-    {
-    }
-
     public void Update()
     {
         // Exponential moving average with weight 0.1, smoothing the shown values over roughly ten

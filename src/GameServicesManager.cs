@@ -162,10 +162,6 @@ public class GameServicesManager : MonoBehaviour
        
         
 
-    	public GameServicesManager()
-    	{
-    	}
-
         public static GameServicesManager Instance
     	{
     		get {return instance;}

@@ -119,10 +119,6 @@ public class Player : MonoBehaviour
     float speedBeforeSlowTime;
     bool timeSlowed;
 
-    public Player()
-    {
-    }
-
     public static Player Instance
     {
         get { return _instance; }

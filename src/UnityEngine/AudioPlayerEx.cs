@@ -84,8 +84,8 @@ namespace UnityEngine
 		/// </summary>
 		public static void playSound(Sound pSound, float pVolume, float pPitch, bool pLoop)
 		{
-			if (pVolume > global::SoundManager.ins.MaxSoundLevel)
-				pVolume = global::SoundManager.ins.MaxSoundLevel;
+			if (pVolume > SoundManager.ins.MaxSoundLevel)
+				pVolume = SoundManager.ins.MaxSoundLevel;
 
 			AudioSource source = null;
 			foreach (AudioSource free in sounds.Keys)

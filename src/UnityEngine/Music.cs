@@ -30,9 +30,9 @@ namespace UnityEngine
 		public override void Play(float volume = 1, float pitch = 1, bool loop = false)
 		{
 
-			if ( volume > global::SoundManager.ins.MaxSoundLevel )
+			if ( volume > SoundManager.ins.MaxSoundLevel )
 			{
-				volume = global::SoundManager.ins.MaxSoundLevel ;
+				volume = SoundManager.ins.MaxSoundLevel ;
 			}
 
 			if(volume==0)
@@ -141,9 +141,9 @@ namespace UnityEngine
 
 				float toPass = (1-value)*muteFrom ;
 
-				if ( toPass > global::SoundManager.ins.MaxSoundLevel )
+				if ( toPass > SoundManager.ins.MaxSoundLevel )
 				{
-					toPass = global::SoundManager.ins.MaxSoundLevel ;
+					toPass = SoundManager.ins.MaxSoundLevel ;
 				}
 
 				ac.volume = toPass ;
@@ -163,9 +163,9 @@ namespace UnityEngine
 				}
 
 				float toPass = (value) ;
-				if ( toPass > global::SoundManager.ins.MaxSoundLevel )
+				if ( toPass > SoundManager.ins.MaxSoundLevel )
 				{
-					toPass = global::SoundManager.ins.MaxSoundLevel ;
+					toPass = SoundManager.ins.MaxSoundLevel ;
 				}
 
 
